@@ -19,7 +19,7 @@ public class OnDeathBehaviour : MonoBehaviour
     public AudioSource audioScrDeath;
     private Camera2DFollow camScript;
     private CameraShake camShakeScript;
-    private PlayerCollisions playerCollScript;
+    private Enemy_Collisions playerCollScript;
     private SlowMotion slowMoScript;
     private bool isPlayer;
     private bool wasExcecution;

@@ -203,6 +203,7 @@ public class StateSwitch : MonoBehaviour
             // The layer is set before the player components are enabled, so collisions are treated
             // as the player's from this frame on.
             gameObject.layer = LayerMask.NameToLayer("Player");
+            gameObject.tag = "Player";
 
             playerInputScript.enabled = true;
 
