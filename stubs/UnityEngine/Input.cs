@@ -50,8 +50,6 @@ namespace UnityEngine
 			throw new ArgumentException ("Input Axis " + axisName + " is not setup.");
 		}
 
-		public static float GetAxis (string axisName) { return GetAxisRaw (axisName); }
-
 		static float Axis (KeyCode plus, KeyCode plusArrow, KeyCode minus, KeyCode minusArrow)
 		{
 			return (GetKey (plus) || GetKey (plusArrow) ? 1f : 0f) - (GetKey (minus) || GetKey (minusArrow) ? 1f : 0f);

@@ -222,8 +222,6 @@ namespace UnityEngine
 				if (this is MonoBehaviour) Engine.Call ((MonoBehaviour)this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -237,15 +235,12 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine (string methodName) { Engine.StopRoutines (this, methodName); }
-		public void StopCoroutine (Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines () { Engine.StopRoutines (this, null); }
 
 		public void Invoke (string methodName, float time) { Engine.AddInvoke (this, methodName, time, -1f); }
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { Engine.AddInvoke (this, methodName, time, repeatRate); }
 		public void CancelInvoke (string methodName) { Engine.invokes.RemoveAll (i => i.owner == (object)this && i.method == methodName); }
 		public void CancelInvoke () { Engine.invokes.RemoveAll (i => i.owner == (object)this); }
-
-		public static void print (object message) { Debug.Log (message); }
 	}
 
 	public class Transform : Component
@@ -263,8 +258,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-
-		public void SetParent (Transform newParent) { SetParent (newParent, true); }
 
 		public void SetParent (Transform newParent, bool worldPositionStays)
 		{
@@ -289,15 +282,7 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler (value); }
-		}
-
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler (value); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 lossyScale {
 			get { return parentTransform == null ? localScale : Vector3.Scale (parentTransform.lossyScale, localScale); }
@@ -314,9 +299,5 @@ namespace UnityEngine
 
 		// A direct child by name, inactive ones too.
 		public Transform FindChild (string childName) { return children.FirstOrDefault (c => c.name == childName); }
-		public Transform Find (string childName) { return FindChild (childName); }
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild (int index) { return children [index]; }
 	}
 }

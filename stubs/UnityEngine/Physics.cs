@@ -77,7 +77,7 @@ namespace UnityEngine
 	// Boxes stay axis-aligned: the rotation of the object is not applied.
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2 (1, 1);
 
 		internal Vector2 halfSize {
 			get { Vector3 s = transform.lossyScale; return new Vector2 (size.x * Mathf.Abs (s.x), size.y * Mathf.Abs (s.y)) / 2f; }
@@ -88,8 +88,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class LayerMask
@@ -126,8 +124,6 @@ namespace UnityEngine
 			ignoredLayers [layer1, layer2] = ignore;
 			ignoredLayers [layer2, layer1] = ignore;
 		}
-
-		public static bool GetIgnoreLayerCollision (int layer1, int layer2) { return ignoredLayers [layer1, layer2]; }
 
 		public static void IgnoreCollision (Collider2D collider1, Collider2D collider2) { IgnoreCollision (collider1, collider2, true); }
 
@@ -181,7 +177,7 @@ namespace UnityEngine
 			}
 		}
 
-		static int Layer (Collider2D c) { return Mathf.FloorToInt (Mathf.Clamp (c.gameObject.layer, 0, 31)); }
+		static int Layer (Collider2D c) { return Math.Max (0, Math.Min (31, c.gameObject.layer)); }
 
 		// To the collider's object and, where it differs, to its body's object.
 		static void Send (Collider2D to, string message, object arg)
