@@ -38,8 +38,6 @@ public class KnockBack : MonoBehaviour {
 
 		movementScript.SetCanMove(true);
 
-		if (gameObject.layer == LayerMask.NameToLayer("Invincible")) {
-			gameObject.layer = LayerMask.NameToLayer("Player");
-		}
+		gameObject.layer = LayerMask.NameToLayer("Player");
 	}
 }
