@@ -116,7 +116,12 @@ public class MoreJobsTests
 		World.Load ("Titel");
 		World.Frames (1);
 		for (int i = 1; i <= 7; i++) Locked (i, true);
-		PlayerPrefs.SetInt ("Level01", 1);
+		Shell.Run ("click StartButton");
+		World.Seconds (1);
+		Assert.Equal ("Level01", Application.loadedLevelName);
+		SceneManager.LoadScene ("Titel");
+		World.Frames (1);
+		Locked (1, false);
 		PlayerPrefs.SetFloat ("TimeLevel01", 125.7f);
 		PlayerPrefs.SetInt ("Level02", 1);
 		SceneManager.LoadScene ("Titel");

@@ -474,6 +474,7 @@ public static class Scenes
 			Set (locks, "t" + level + "Time", Label (level + "Time", select, "--:--"));
 		}
 		Btn ("DeleteSaveButton", select, "Delete save state", locks.PlayOnButtonClick, locks.OnClickDeleteSaveState);
+		Btn ("StartButton", menu, "Start", locks.PlayOnButtonClick, () => SceneManager_Level.instance.LoadLevel ("Level01"));
 
 		GameObject optionsGo = Obj ("Options", menu);
 		AudioMixer mixer = new AudioMixer ();
