@@ -47,8 +47,8 @@ internal static class AStar {
 					
 					if(!openList.Contains(neighbour)) {
 						openList.Add(neighbour);
-						openList.UpdateItem(neighbour);
 					}
+					openList.UpdateItem(neighbour);
 				}
 			}
 		}

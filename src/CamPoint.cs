@@ -68,6 +68,7 @@ public class CamPoint : MonoBehaviour
 					}
 				} else {
 					enemiesInReach.Remove(enemiesInReach[i]);
+					i--;
 				}
 			}
 			newCamPos = enemyCamPos;

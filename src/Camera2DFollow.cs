@@ -83,15 +83,12 @@ public class Camera2DFollow : MonoBehaviour {
 				Vector3 pixelPosition = new Vector3(RoundToNearestPixel(transform.position.x, mainCam), RoundToNearestPixel(transform.position.y, mainCam), defaultZValue);
 				transform.position = pixelPosition;
 			} else {
-				// Moving to a MoveTo target uses slower 0.9 s smoothing. Once the camera sits
-				// exactly on that position, it stays 20 s before following again.
+				// Moving to a MoveTo target uses slower 0.9 s smoothing, until the timer that MoveTo
+				// starts ends the move 20 s later.
 				transform.position = Vector3.SmoothDamp(transform.position, moveToTarget.position, ref currentVelocity, 0.9f);
 				Vector3 pixelPosition = new Vector3(RoundToNearestPixel(transform.position.x, mainCam), RoundToNearestPixel(transform.position.y, mainCam), defaultZValue);
 				transform.position = pixelPosition;
 				lockCam = false;
-				if (transform.position == moveToTarget.position) {
-					StartCoroutine(StayAt(20f));
-				}
 		        	
 			}
 		} else {
@@ -122,7 +119,7 @@ public class Camera2DFollow : MonoBehaviour {
 		if (camPointTemp == null) {
 			Debug.LogError("no camPoint found on target reset");
 		} else {
-			target = camPointTemp.FindChild("CamPoint");
+			target = camPointTemp;
 		}
 	}
 
@@ -133,6 +130,7 @@ public class Camera2DFollow : MonoBehaviour {
 	{
 		movingTo = true;
 		moveToTarget = target.transform;
+		StartCoroutine(StayAt(20f));
 	}
 
 	private IEnumerator StayAt(float _duration)

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-[RequireComponent(typeof(StateSwitch))]
 [RequireComponent(typeof(Image))]
-[RequireComponent(typeof(PlayerInput))]
 public class DurationBar : MonoBehaviour {
 	private PlayerInput playerInputScript;
 	private StateSwitch stateSwitchScript;

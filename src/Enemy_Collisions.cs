@@ -8,7 +8,6 @@ using System.Collections;
 [RequireComponent(typeof(StateSwitch))]
 [RequireComponent(typeof(HealthScript))]
 [RequireComponent(typeof(Movement))]
-[RequireComponent(typeof(SpriteRenderer))]
 [RequireComponent(typeof(Rigidbody2D))]
 
 public class Enemy_Collisions : MonoBehaviour {
@@ -65,8 +64,6 @@ public class Enemy_Collisions : MonoBehaviour {
 		//------------------------------
 		if (coll.gameObject.tag == "Projectile" || coll.gameObject.tag == "ProjectileGrenade"){
 
-			//Adjust Health Points
-			healthScript.AdjustHealth(coll.gameObject.GetComponent<ShotAttributes>().GetDamagValue());
 			// The hurt sound is optional and is skipped when it is unassigned or disabled.
 			if (audioScrHurt != null && audioScrHurt.enabled == true){
 				audioScrHurt.Play();
@@ -84,6 +81,8 @@ public class Enemy_Collisions : MonoBehaviour {
 				hitDirection = new Vector2(Random.value, Random.value).normalized;
 			}
 
+			//Adjust Health Points
+			healthScript.AdjustHealth(coll.gameObject.GetComponent<ShotAttributes>().GetDamagValue());
 
 			//If an enemy is currently controlled
 			if (GameManager.instance.GetPlayerIsInEnemy()){

@@ -5,8 +5,6 @@ using System.Collections;
 /// Flip and Shots are fetched with GetComponentInParent because this script lives on the rotating
 /// weapon child.
 /// </summary>
-[RequireComponent(typeof(Shots))]
-[RequireComponent (typeof(FlipSprite_Enemy_Standard))]
 
 public class Enemy_Standard_Weapon : MonoBehaviour {
 	

@@ -5,7 +5,6 @@ using System.Collections;
 /// It must sit on the same object as Enemy_Standard_Weapon's parent, because the weapon reads
 /// GetFacingDirection from here.
 /// </summary>
-[RequireComponent(typeof (Enemy_Standard_Weapon))]
 [RequireComponent(typeof(Rigidbody2D))]
 [RequireComponent(typeof (AI))]
 public class FlipSprite_Enemy_Standard : MonoBehaviour {

@@ -11,8 +11,7 @@ public class GrenadeMovement : MonoBehaviour {
 	private Rigidbody2D rb;
 	private float shotSpeed;
 	/// <summary>
-	/// Never assigned, because the parameter of StartGrenadeMovement hides it, so GetDirection
-	/// always returns Vector2.zero.
+	/// Set by StartGrenadeMovement; Vector2.zero until the grenade is thrown.
 	/// </summary>
 	private Vector2 direction;
 	private Animator anim;
@@ -38,6 +37,7 @@ public class GrenadeMovement : MonoBehaviour {
 	public void StartGrenadeMovement(Vector2 direction, float speed){
 		// The caller controls the scale: a direction of length 1 makes speed equal to units per
 		// second.
+		this.direction = direction;
 		rb.velocity = direction * speed;
 		// The random torque between -4 and 4 makes each grenade spin a little differently.
 		rb.AddTorque(Random.Range(-4f, 4f));

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 /// <summary>
 /// HealthScript is fetched from the parent chain, so the bar can sit on a child canvas.
 /// </summary>
-[RequireComponent(typeof(HealthScript))]
 [RequireComponent(typeof(Image))]
 public class HealthBar : MonoBehaviour {
 

@@ -4,7 +4,6 @@ using System.Collections;
 /// <summary>
 /// Enemy_Collisions is required because Kill reads the last hit direction from it.
 /// </summary>
-[RequireComponent(typeof (CamPoint))]
 [RequireComponent(typeof(Enemy_Collisions))]
 
 public class HealthScript : MonoBehaviour {
@@ -83,9 +82,9 @@ public class HealthScript : MonoBehaviour {
 		currentHealth -= damage;
 
 		//if current health is < = 0 initiate kill on this object
-		if (currentHealth <= 0) {
-			// Kill runs on every hit once health is at or below 0. Nothing guards against a second
-			// hit in the same frame.
+		if (currentHealth <= 0 && currentHealth + damage > 0) {
+			// Kill runs only on the hit that takes health to 0 or below, so a second hit in the
+			// same frame does not kill again.
 			Kill();
 		}
 	}

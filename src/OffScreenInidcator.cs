@@ -111,7 +111,7 @@ public class OffScreenInidcator : MonoBehaviour {
 				// clamped to the sides. Example: camBounds is (10, 6), the offset is (8, 1) and m
 				// is 0.125. The top edge gives x = 24, which is more than 5, so the position
 				// becomes (5, 0.625).
-				if (y > 0) {
+				if (y >= 0) {
 					// When x is 0, m is infinite, and 3/∞ gives x = 0, so the projection still
 					// lands at the top centre.
 					newPos = new Vector2 (camBounds.y / 2 / m, camBounds.y / 2);

@@ -59,7 +59,7 @@ public class OnDeathBehaviour : MonoBehaviour
 
         // Body parts from an execution drop their decal at once on spawn; other bodies get theirs
         // in EndDeathSequence once they stop.
-        if (gameObject.tag == "BodyPartsFromExecution")
+        if (splatterDecalPrefab != null && gameObject.tag == "BodyPartsFromExecution")
         {
             Instantiate(splatterDecalPrefab, new Vector3(transform.position.x, transform.position.y - 0.04f, transform.position.z), Quaternion.identity);
         }

@@ -31,7 +31,7 @@ public class ShieldGenerator : MonoBehaviour {
 	{
 		if (shield != null)
 		{
-			shield.position = transform.position;
+			shield.position = transform.position + (Vector3)positionOffset;
 			isActive = true;
 		}
 		else

@@ -163,7 +163,7 @@ public class Shots : MonoBehaviour
 		{
 			// Shake only happens when the player input script is enabled, so enemies firing never
 			// shake the camera.
-			camShakeScript.Shake(0.007f, 0.1f);
+			camShakeScript.Shake(shakeAmount, shakeDuration);
 		}
 
 		// The shooter is released to move again only after this half second pause.
@@ -246,7 +246,7 @@ public class Shots : MonoBehaviour
 		// Beginne einen Shake, falls es der Input-fähige Spieler ist
 		if (playerInputShootingScript.enabled == true)
 		{
-			camShakeScript.Shake(0.007f, 0.1f);
+			camShakeScript.Shake(shakeAmount, shakeDuration);
 		}
 		
 		yield return new WaitForSeconds(0.5f);

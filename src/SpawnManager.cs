@@ -116,7 +116,7 @@ public class SpawnManager : MonoBehaviour {
 		currentHealth = healthScript.GetCurrentHealth() / (healthScript.GetMaxHealth() / 100);
 
 		// Je nach Lebensenergie des Bosses in Prozent wird die aktuelle Stage gesetzt
-		if (currentHealth <= stage1.bossHealthToEnter) {
+		if (currentHealth >= stage2.bossHealthToEnter) {
 			currentStage = stage1;
 		} 
 		if(currentHealth < stage2.bossHealthToEnter && currentHealth > stage3.bossHealthToEnter){

@@ -118,6 +118,7 @@ public class LevelJobsTests
 	{
 		GameObject body = Possess ("Level01", KeyCode.D);
 		Assert.Equal ("Enemy_pistol(Clone)", body.name);
+		Assert.Same (body.transform.FindChild ("CamPoint"), GameObject.Find ("Camera").GetComponent<Camera2DFollow> ().target);
 		Assert.Null (World.Find ("Player(Clone)"));
 		Assert.Equal ("Player", LayerMask.LayerToName (body.layer));
 		Assert.False (body.GetComponent<AI> ().enabled || body.GetComponent<PolyNavAgent> ().enabled || body.GetComponent<MoveBetween> ().enabled);
@@ -129,7 +130,6 @@ public class LevelJobsTests
 		World.Frames (2);
 		Assert.Equal (0.3f, Time.timeScale, 3);
 		Assert.True (Camera.main.GetComponent<AnalogGlitch> ().colorDrift > 0 && Camera.main.GetComponent<Fisheye> ().strengthX > 0);
-		Assert.Same (body.transform.FindChild ("CamPoint").FindChild ("CamPoint"), GameObject.Find ("Camera").GetComponent<Camera2DFollow> ().target);
 		Image bar = Part<Image> (body, "Canvas/DurationBar");
 		Assert.True (bar.enabled);
 		Assert.InRange (bar.fillAmount, 0.99f, 1f);
@@ -214,6 +214,18 @@ public class LevelJobsTests
 		Assert.Equal (Vector2.zero, corpse.velocity);
 		SpriteRenderer decal = World.Find ("SplatterDecal(Clone)").GetComponent<SpriteRenderer> ();
 		Assert.Contains (decal.sprite, decal.GetComponent<SpriteRandomize> ().spriteList);
+
+		// Two shots from the left, the killing one from the right: the corpse flies along the last.
+		World.Load ("Level01");
+		World.Frames (1);
+		enemy = World.Find ("Enemy_grenadeLauncher(Clone)");
+		foreach (float side in new[] { -1f, -1f, 1f }) {
+			Transform shot = (Transform)Object.Instantiate (enemy.GetComponent<Shots> ().shotPrefab, enemy.transform.position + new Vector3 (side * 0.1f, 0, 0), Quaternion.identity);
+			shot.GetComponent<ShotsMovement> ().SetShotDirection (new Vector3 (-side, 0, 0));
+			shot.GetComponent<ShotsMovement> ().SetShotSpeed (2f);
+			World.Seconds (0.2f);
+		}
+		Assert.True (World.Find ("Enemy_dead(Clone)").GetComponent<Rigidbody2D> ().velocity.x < -0.1f);
 	}
 
 	[Fact]

@@ -173,10 +173,8 @@ public class RulesTests
 		World.Frames (2);
 		Assert.True (found);
 		Assert.True (path [0] == from && path [path.Length - 1] == to);
-		float length = 0;
-		for (int i = 1; i < path.Length; i++) length += Vector2.Distance (path [i - 1], path [i]);
 		// Under the wall at x -0.6 (y -0.5..0.5), by its corner node (-0.45, -0.6); over it is longer.
-		Assert.Equal (5.1456f, length, 3);
+		Assert.Equal (5.1456f, Length (path), 3);
 
 		map.FindPath (Vector2.zero, new Vector2 (-0.6f, 0.2f), answer);
 		Assert.False (found);
@@ -186,6 +184,27 @@ public class RulesTests
 		World.Frames (2);
 		Assert.False (found);
 		Assert.Empty (path);
+
+		// Four boxes where a node first reached the long way round is reached again more cheaply:
+		// only when it is ranked anew does the search take the short way between the middle boxes.
+		GameObject boxes = new GameObject ("PolyNav");
+		float[] b = { -1.1f, -1.1f, 0.8f, 0.8f, 0.6f, -1f, 0.6f, 0.7f, -0.6f, 0, 0.8f, 0.3f, -1.3f, -0.6f, 0.7f, 0.8f };
+		for (int i = 0; i < b.Length; i += 4) {
+			GameObject wall = new GameObject ("Wall");
+			wall.transform.SetParent (boxes.transform, false);
+			wall.transform.localPosition = new Vector3 (b [i], b [i + 1], 0);
+			wall.AddComponent<BoxCollider2D> ().size = new Vector2 (b [i + 2], b [i + 3]);
+		}
+		boxes.AddComponent<PolyNav2D> ().FindPath (new Vector2 (-1.3f, 1.7f), new Vector2 (-0.6f, -1.7f), answer);
+		World.Frames (2);
+		Assert.Equal (3.9159f, Length (path), 3);
+	}
+
+	static float Length (Vector2[] path)
+	{
+		float length = 0;
+		for (int i = 1; i < path.Length; i++) length += Vector2.Distance (path [i - 1], path [i]);
+		return length;
 	}
 
 	[Fact]
@@ -284,6 +303,16 @@ public class RulesTests
 		Assert.Equal (-67 / 540f, follow.RoundToNearestPixel (-0.1234f, cam), 5);
 		Screen.SetResolution (1280, 720, false);
 		Assert.Equal (44 / 360f, follow.RoundToNearestPixel (0.1234f, cam), 5);
+
+		// MoveTo: the snapped camera stops a few pixels short of the point, and follows again 20 s on.
+		GameObject spot = new GameObject ("Spot");
+		spot.transform.position = new Vector3 (0.6f, 0.3f, 5f);
+		follow.MoveTo (spot);
+		World.Seconds (3);
+		Assert.True (Vector2.Distance (follow.transform.position, spot.transform.position) < 0.06f);
+		Assert.True (Private<bool> (follow, "movingTo"));
+		World.Seconds (18);
+		Assert.False (Private<bool> (follow, "movingTo"));
 	}
 
 	[Fact]

@@ -268,7 +268,6 @@ public static class Scenes
 		Add<Animator> (graphics);
 		GameObject camPoint = Obj ("CamPoint", go);
 		Add<CamPoint> (camPoint, c => c.player = go.transform);
-		Obj ("CamPoint", camPoint);
 		Add<Movement> (go, m => m.speed = speed);
 		Add<HealthScript> (go, h => { h.maxHealth = health; h.deadEnemyPrefab = dead.transform; });
 		Add<Enemy_Collisions> (go, e => e.knockBackValue = 30f);
@@ -443,13 +442,13 @@ public static class Scenes
 			Obj ("SpawnPoint", null, 2.1f, 1.1f).transform, Obj ("SpawnPoint", null, 2.1f, -1.1f).transform,
 			Obj ("SpawnPoint", null, 0.9f, 1.2f).transform
 		};
-		// Stage 1 holds from full health (100 %) down to 75 %.
+		// Stage 1 holds from full health down to stage 2's 75 %.
 		Add<SpawnManager> (boss, s => {
 			s.enemy_pistol = pistol;
 			s.enemy_mg = mg;
 			s.enemy_grenadeLauncher = launcher;
 			s.spawnPoints = spawnPoints;
-			s.stage1 = new StageRequ (100, 1, 0, 2);
+			s.stage1 = new StageRequ (0, 1, 0, 2);
 			s.stage2 = new StageRequ (75, 1, 1, 2);
 			s.stage3 = new StageRequ (50, 2, 1, 2);
 			s.stage4 = new StageRequ (25, 2, 2, 2);
