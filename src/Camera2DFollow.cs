@@ -114,7 +114,6 @@ public class Camera2DFollow : MonoBehaviour {
 
 	public void ResetTarget(GameObject targetObj)
 	{
-		Transform temp = this.target;
 		Transform camPointTemp = targetObj.transform.FindChild("CamPoint");
 		if (camPointTemp == null) {
 			Debug.LogError("no camPoint found on target reset");

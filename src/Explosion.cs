@@ -32,7 +32,6 @@ public class Explosion : MonoBehaviour {
 		// One explosion every timeBetweenExplosions (0.5 s), so a 2 s duration gives four.
 		while (Time.time - startingTime < _duration) {
 			int randomIndex = Random.Range(0, exploPrefabs.Length);
-			Vector2 originPos = new Vector2(transform.position.x, transform.position.y) ;
 		 	// Each axis is offset independently by up to _radius, so the area is a square.
 		 	Vector2 randomPos = new Vector2(Random.Range( transform.position.x - _radius, transform.position.x + _radius), Random.Range( transform.position.y - _radius, transform.position.y + _radius)) ;
 			Transform exploInScene = Instantiate(exploPrefabs[randomIndex], randomPos, Quaternion.identity) as Transform;

@@ -91,8 +91,7 @@ public class GameManager : MonoBehaviour
 
 	public int GetEnemyCount()
 	{
-		int enemyCount = enemiesList.Count;
-		return enemyCount;
+		return enemiesList.Count;
 	}
 
 	public List<GameObject> GetEnemiesList()

@@ -180,7 +180,7 @@ public class HealthScript : MonoBehaviour {
 		//If a new player object should be created
 		if(_spawnPlayer){
 			//spawn new player 
-			Transform playerInScene = Instantiate (playerPrefab, transform.position, Quaternion.identity) as Transform;
+			Instantiate (playerPrefab, transform.position, Quaternion.identity);
 		}
 
 		//Removing offscreen_indicator if it is showing

@@ -132,10 +132,6 @@ public class HealthScriptBoss : MonoBehaviour {
 			//Schedule a explosion effect with a random explosion from the exploPrefabs array
 			int randomIndex = Random.Range(0, exploPrefabs.Length);
 			
-			// Unused: explosion positions come from a square of side 2 × explosionRadius around
-			// the boss.
-			Vector2 originPos = new Vector2(transform.position.x, transform.position.y);
-			
 			// With a radius of 2, explosions land anywhere in a 4 × 4 square centred on the boss,
 			// corners included.
 			Vector2 randomPos = new Vector2(Random.Range(transform.position.x - explosionRadius, transform.position.x + explosionRadius), Random.Range(transform.position.y - explosionRadius, transform.position.y + explosionRadius));

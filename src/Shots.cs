@@ -150,8 +150,7 @@ public class Shots : MonoBehaviour
 		shotInstance.GetComponent<ShotsMovement>().SetShotDirection(weaponScript.GetDirection());
 		shotInstance.GetComponent<ShotsMovement>().SetShotSpeed(shotSpeed);
 		
-		Quaternion newRotation = weaponScript.GetRotation();
-		shotInstance.transform.rotation = newRotation;
+		shotInstance.transform.rotation = weaponScript.GetRotation();
 
 		// Recoil pushes the shooter opposite the aim direction, scaled by the recoil value.
 		thisRigidbody.AddForce(weaponScript.GetDirection() * -1 * recoilValue);
@@ -195,11 +194,9 @@ public class Shots : MonoBehaviour
 			// Feuere einen Schuss ab
 			shotInstance = Instantiate(shotPrefab, shotPosition.position, Quaternion.identity) as Transform;
 			
-			Quaternion newRotation = weaponScript.GetRotation();
-			
 			shotInstance.GetComponent<ShotsMovement>().SetShotDirection(weaponScript.GetDirection());
 			shotInstance.GetComponent<ShotsMovement>().SetShotSpeed(shotSpeed);
-			shotInstance.transform.rotation = newRotation;
+			shotInstance.transform.rotation = weaponScript.GetRotation();
 
 			thisRigidbody.AddForce(weaponScript.GetDirection() * -1 * recoilValue);
 
@@ -235,10 +232,9 @@ public class Shots : MonoBehaviour
 		shotInstance = Instantiate(grenadePrefab, shotPosition.position, Quaternion.identity) as Transform;
 		
 		// Grenades take direction and speed in one call and get no muzzle flash.
-		shotInstance.GetComponent<GrenadeMovement>().StartGrenadeMovement((Vector2)weaponScript.GetDirection(), shotSpeed);
+		shotInstance.GetComponent<GrenadeMovement>().StartGrenadeMovement(weaponScript.GetDirection(), shotSpeed);
 
-		Quaternion newRotation = weaponScript.GetRotation();
-		shotInstance.transform.rotation = newRotation;
+		shotInstance.transform.rotation = weaponScript.GetRotation();
 		thisRigidbody.AddForce(weaponScript.GetDirection() * -1 * recoilValue);
 
 		DoLayerAdaptation();

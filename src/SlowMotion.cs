@@ -16,10 +16,8 @@ public class SlowMotion : MonoBehaviour {
 	/// these values.
 	/// </summary>
 	void Awake () {
-		float tempTimeScale = 1;
-		float tempFixedTime = 0.02f;
-		defaultTimeScale = tempTimeScale;
-		defaulFixedTimeScale = tempFixedTime;
+		defaultTimeScale = 1;
+		defaulFixedTimeScale = 0.02f;
 	}
 
 	void Update () {
