@@ -49,13 +49,13 @@ public class LevelLockSystem : MonoBehaviour
                 if (PlayerPrefs.GetFloat("TimeLevel01") > 0)
                 {
 
-                    float time01Level01 = PlayerPrefs.GetFloat("TimeLevel01");
+                    float timeLevel01 = PlayerPrefs.GetFloat("TimeLevel01");
                     // The time is split into whole minutes and seconds, e.g. 125.7 s shows as
                     // "02:05". Above 99 minutes the minutes field widens to three digits.
-                    float time01Minutes = Mathf.FloorToInt(time01Level01 / 60);
-                    float time01Seconds = Mathf.FloorToInt(time01Level01 % 60);
+                    float timeLevel01Minutes = Mathf.FloorToInt(timeLevel01 / 60);
+                    float timeLevel01Seconds = Mathf.FloorToInt(timeLevel01 % 60);
 
-                    tLevel01Time.text = string.Format("{0:00}:{1:00}", time01Minutes, time01Seconds);
+                    tLevel01Time.text = string.Format("{0:00}:{1:00}", timeLevel01Minutes, timeLevel01Seconds);
                 }
                 else
                 {
