@@ -183,10 +183,7 @@ public class GameManager : MonoBehaviour
 		return spawnCount;
 	}
 
-	/// <summary>
-	/// Despite the name this adds to the score instead of replacing it.
-	/// </summary>
-	public void SetPlayerScore(int scoreToAdd)
+	public void AddPlayerScore(int scoreToAdd)
 	{
 		playerScore += scoreToAdd;
 	}

@@ -80,7 +80,7 @@ public class RulesTests
 		gm.SetPlayerIsInExecution (true);
 		gm.RegisterPlayerSpawn ();
 		gm.AddEnemyKill ();
-		gm.SetPlayerScore (5);
+		gm.AddPlayerScore (5);
 		World.Find ("Enemy_pistol(Clone)").GetComponent<HealthScript> ().Kill ();
 		gm.LevelCleared ();
 		World.Seconds (2.2f);
