@@ -145,14 +145,13 @@ public class HealthScript : MonoBehaviour {
 	//--------------------------------------------------------------------------------------------------------------------------------
 	private IEnumerator DoExcecution(bool _spawnPlayer){
 
-		// This flag is not cleared in the shown code.
+		// The flag is cleared when the next level loads.
 		GameManager.instance.SetPlayerIsInExecution (true);
 
 		//Sound - > start the splatter
 		if(audioScrSplatter != null && Application.loadedLevelName != "Level07")
 		{
-			// Level07 plays no splatter, presumably because the boss sequence brings its own
-			// sound.
+			// Level07 plays no splatter.
 			audioScrSplatter.Play();
 		}
 
